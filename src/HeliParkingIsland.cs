@@ -34,6 +34,7 @@ public class HeliParkingIsland : MonoBehaviour {
 		heli.DORotate (heliTr.eulerAngles, 15f).SetEase (Ease.Linear).OnComplete (() =>{
 			MissionAI.instance.MissionDone ();
 			heli.tag = "vehicleBody";
+			HelicopterController.landingAuto = false;
 		});
 	}
 }

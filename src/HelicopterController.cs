@@ -3,7 +3,12 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
 
-public class HeliControls : MonoBehaviour {
+public class HelicopterController : MonoBehaviour {
+
+	/// <summary>
+	/// Set while a landing's tweens fly the helicopter; the player's keys don't move it then.
+	/// </summary>
+	public static bool landingAuto;
 
 	/// <summary>
 	/// These are running totals of position and yaw. Each held key adds a fixed step per physics
@@ -23,6 +28,11 @@ public class HeliControls : MonoBehaviour {
 	// Update is called once per frame
 	void FixedUpdate ()
 	{
+		if (landingAuto)
+			return;
+		// Translate and the landing tweens move the helicopter too, so the totals start from its pose.
+		movement = this.transform.localPosition;
+		rot = this.transform.eulerAngles;
 		//Moving Heli up and down
 		if (CF2Input.GetKey(KeyCode.Alpha8) && this.transform.localPosition.y < 250f)
 		{
