@@ -85,7 +85,6 @@ namespace UnityEngine
     public struct Color
     {
         public float r, g, b, a;
-        public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
     }
 
     public struct RaycastHit { }
@@ -107,8 +106,7 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112
     }
 
     public static class Random
@@ -195,7 +193,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
     }
 
@@ -289,21 +286,19 @@ namespace UnityEngine
         readonly IEnumerator routine;
         object waitingFor;
         double resumeAt;
-        internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
 
         internal bool Ready => waitingFor is WaitForSeconds ? Host.now >= resumeAt - 1e-4
-            : waitingFor is CustomYieldInstruction c ? !c.keepWaiting
-            : !(waitingFor is Coroutine k) || k.done;
+            : !(waitingFor is CustomYieldInstruction c) || !c.keepWaiting;
 
         // Runs to the next yield; false once the routine has ended.
         internal bool Step()
         {
-            done = !routine.MoveNext();
-            waitingFor = done ? null : routine.Current;
+            if (!routine.MoveNext()) return false;
+            waitingFor = routine.Current;
             if (waitingFor is WaitForSeconds w) resumeAt = Host.now + w.seconds;
-            return !done;
+            return true;
         }
     }
 

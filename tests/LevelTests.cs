@@ -60,8 +60,9 @@ public class LevelTests
         level.progressbar = Obj("ProgressBar").AddComponent<RectTransform>();
         Transform frame = Obj("Frame0", parent: Obj("Building").transform).transform;
         (frame.position, frame.eulerAngles, frame.localScale) = (new Vector3(1, 2, 3), new Vector3(0, 90, 0), new Vector3(2, 1, 2));
-        level.positions = new[] { frame.gameObject };
-        level.place = new[] { Obj("Glass0") };
+        level.positions = new[] { frame.gameObject, Obj("Frame1") };
+        level.positions[1].transform.position = new Vector3(4, 2, 3);
+        level.place = new[] { Obj("Glass0"), Obj("Glass1") };
         DropArea area = Obj("DropArea").AddComponent<DropArea>();
         Collider held = Obj("HeldGlass", tag: "Picked").AddComponent<BoxCollider>();
         Host.Play(4.9f);
@@ -86,6 +87,9 @@ public class LevelTests
         Check.Near(frame.position, glass.position);
         Check.NearAngles(frame.eulerAngles, glass.eulerAngles);
         Check.Near(frame.localScale, glass.localScale);
+        button.onClick.Invoke();
+        Host.Play(0.55f);
+        Check.Near(new Vector3(4, 2, 3), level.place[1].transform.position);
     }
 
     [Fact]
