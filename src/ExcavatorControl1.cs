@@ -98,13 +98,17 @@ public class ExcavatorControl1 : MonoBehaviour
         // With totalObjects = 2 each delivery adds 50%: the first gives 50, the second gives 100.
         percentage = (float)currCount / (float)totalObjects * 100.0f;
         progressCount.text = percentage.ToString();
+        bool checkedOnce = false;
         // The fill tweens over 2 s, and the label is rewritten from the animated fill on every
         // step.
         fillImage.DOFillAmount((percentage / 100.0f), 2f).OnUpdate(() =>
         {
             progressCount.text = ((int)(fillImage.fillAmount * 100.0f)).ToString() + "%";
-            // percentage already holds the target value, so these checks pass from the first tween
-            // step and run again on every later step of the tween.
+            // percentage already holds the target value, so these checks run once, on the first
+            // tween step.
+            if (checkedOnce)
+                return;
+            checkedOnce = true;
             if (percentage >= 100f)
             {
                 if (Preferences.Instance.Level == 6)
@@ -284,7 +288,8 @@ public class ExcavatorControl1 : MonoBehaviour
             // wherever the bucket is.
             if (Preferences.Instance.Level == 17)
             {
-                if (picked)
+                // Only an object that the collision put in the hand is dropped, and only once.
+                if (picked && pickObject != null)
                 {
                     picked = false;
                     // The Rigidbody and collider are restored so the object falls freely.
@@ -294,6 +299,7 @@ public class ExcavatorControl1 : MonoBehaviour
                     ProgressBar();
                     pickObject.transform.parent = parentOfDrop.transform;
                     pickObject.gameObject.tag = "Untagged";
+                    pickObject = null;
                 }
             }
         }

@@ -10,7 +10,7 @@ public class PlacingObjects : MonoBehaviour {
 	public Transform[] placingObjectsPositions;
 	public GameObject placer;
 	/// <summary>
-	/// Static, so all instances share the round count and this class never resets it on scene load.
+	/// Static, so all instances share the round count; the level's end sets it back to 0 for the next play.
 	/// </summary>
 	public static int placing = 0;
 	public int count = 0;
@@ -37,6 +37,7 @@ public class PlacingObjects : MonoBehaviour {
 					print ("Placing count: " + placing);
 				
 				} else if (placing >= 3) {
+					placing = 0;
 					FindObjectOfType<GameManager> ().LevelComplete ();
 					print ("Completed");
 				}

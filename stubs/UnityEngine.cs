@@ -141,11 +141,17 @@ namespace UnityEngine
             Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; }
-        public GameObject gameObject => this;
+        internal bool destroyed;
+        public GameObject gameObject => destroyed ? throw new MissingReferenceException("The GameObject " + name + " has been destroyed.") : this;
         public string tag { get; set; } = "Untagged";
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -456,6 +462,7 @@ namespace UnityEngine
         internal static void Remove(GameObject g)
         {
             objects.Remove(g);
+            g.destroyed = true;
             for (int i = 0; i < g.transform.childCount; i++) Remove(g.transform.GetChild(i).gameObject);
         }
     }

@@ -159,6 +159,11 @@ public class ExcavatorTests
             GameObject crate = Obj("Crate" + i, tag: "PickAble");
             crate.AddComponent<BoxCollider>();
             crate.AddComponent<Rigidbody>();
+            // The bucket's trigger on a crate puts nothing in the hand, so closing drops nothing.
+            OpenHand(e);
+            e.gameObject.SendMessage("OnTriggerStay", crate.GetComponent<Collider>());
+            CloseHand(e);
+            Assert.Equal(i == 0 ? "0%" : "50%", e.progressCount.text);
             e.gameObject.SendMessage("OnCollisionEnter", new Collision(crate));
             Assert.Null(crate.transform.parent);
             OpenHand(e);

@@ -201,11 +201,16 @@ public class LevelTests
     }
 
     [Fact]
-    public void FourSetsArePlacedInTurnAndTheLastCompletesTheLevel()
+    public void FourSetsArePlacedInTurnAndTheLastCompletesTheLevelOnEachPlay()
+    {
+        PlaceFourSets();
+        PlaceFourSets();
+    }
+
+    static void PlaceFourSets()
     {
         Host.Open();
         GameManager manager = Managers(1);
-        PlacingObjects.placing = 0;
         GameObject placer = Obj("Placer", false);
         GameObject[] parents = { Obj("Set0"), Obj("Set1"), Obj("Set2"), Obj("Set3") };
         PlacingObjects[] sets = new PlacingObjects[4];
