@@ -79,7 +79,7 @@ public class ExcavatorControl1 : MonoBehaviour
         // totalObjects is still 0 when currCount copies it, so currCount starts at 0; integer
         // division 0 / 2 then shows "0%".
         percentage = currCount / totalObjects;
-        progressCount.text = (percentage + "%").ToString();
+        progressCount.text = percentage + "%";
         fillImage.fillAmount = (percentage / 100.0f);
     }
 
@@ -96,7 +96,7 @@ public class ExcavatorControl1 : MonoBehaviour
     {
         currCount++;
         // With totalObjects = 2 each delivery adds 50%: the first gives 50, the second gives 100.
-        percentage = (float)currCount / (float)totalObjects * 100.0f;
+        percentage = (float)currCount / totalObjects * 100.0f;
         progressCount.text = percentage.ToString();
         bool checkedOnce = false;
         // The fill tweens over 2 s, and the label is rewritten from the animated fill on every
@@ -170,7 +170,7 @@ public class ExcavatorControl1 : MonoBehaviour
                     {
                         if (Preferences.Instance.Level == 15)
                         {
-                            DownGoing.gameObject.transform.DOLocalMoveY(-2.22f, 0.5f, false);
+                            DownGoing.transform.DOLocalMoveY(-2.22f, 0.5f, false);
                         }
                         else
                         {
@@ -181,7 +181,7 @@ public class ExcavatorControl1 : MonoBehaviour
                     {
                         if (Preferences.Instance.Level == 15)
                         {
-                            DownGoing.gameObject.transform.DOLocalMoveY(-4.22f, 0.5f, false);
+                            DownGoing.transform.DOLocalMoveY(-4.22f, 0.5f, false);
                         }
                         else
                         {
@@ -224,8 +224,7 @@ public class ExcavatorControl1 : MonoBehaviour
             {
                 // The Rigidbody is removed and the collider disabled so the object follows the
                 // hand parent without physics pulling it away or hitting the bucket.
-                Rigidbody rb = other.gameObject.GetComponent<Rigidbody>();
-                Destroy(rb);
+                Destroy(other.gameObject.GetComponent<Rigidbody>());
                 pickObject = other.gameObject;
                 other.gameObject.GetComponent<BoxCollider>().enabled = false;
                 other.gameObject.transform.parent = handObject.transform;
@@ -298,7 +297,7 @@ public class ExcavatorControl1 : MonoBehaviour
                     pickObject.GetComponent<BoxCollider>().enabled = true;
                     ProgressBar();
                     pickObject.transform.parent = parentOfDrop.transform;
-                    pickObject.gameObject.tag = "Untagged";
+                    pickObject.tag = "Untagged";
                     pickObject = null;
                 }
             }
@@ -357,7 +356,7 @@ public class ExcavatorControl1 : MonoBehaviour
         {
             //  Turn Left
             case (1):
-                angle = body.transform.localEulerAngles.y;
+                angle = body.localEulerAngles.y;
                 // localEulerAngles is always in [0, 360); values above 180 are mapped to negative
                 // so limits can be signed, e.g. 350 becomes -10.
                 angle = (angle > 180) ? angle - 360 : angle;
@@ -368,7 +367,7 @@ public class ExcavatorControl1 : MonoBehaviour
                 break;
             //  Reverse Left Turn || Turn Right
             case (-1):
-                angle = body.transform.localEulerAngles.y;
+                angle = body.localEulerAngles.y;
                 angle = (angle > 180) ? angle - 360 : angle;
                 if (angle > minBody)
                     body.localEulerAngles -= new Vector3(0, .4f, 0);
@@ -377,13 +376,13 @@ public class ExcavatorControl1 : MonoBehaviour
         switch (StateLBow)
         {
             case (1):
-                angle = lBow.transform.localEulerAngles.z;
+                angle = lBow.localEulerAngles.z;
                 angle = (angle > 180) ? angle - 360 : angle;
                 if (angle < maxLBow)
                     lBow.localEulerAngles += new Vector3(0, 0, 0.3f);
                 break;
             case (-1):
-                angle = lBow.transform.localEulerAngles.z;
+                angle = lBow.localEulerAngles.z;
                 angle = (angle > 180) ? angle - 360 : angle;
                 if (angle > minLBow)
                     lBow.localEulerAngles -= new Vector3(0, 0, 0.3f);
@@ -392,13 +391,13 @@ public class ExcavatorControl1 : MonoBehaviour
         switch (StateArm)
         {
             case (1):
-                angle = arm.transform.localEulerAngles.y;
+                angle = arm.localEulerAngles.y;
                 angle = (angle > 180) ? angle - 360 : angle;
                 if (angle < maxArm)
                     arm.localEulerAngles += new Vector3(0, 0.3f, 0);
                 break;
             case (-1):
-                angle = arm.transform.localEulerAngles.y;
+                angle = arm.localEulerAngles.y;
                 angle = (angle > 180) ? angle - 360 : angle;
                 if (angle > minArm)
                     arm.localEulerAngles -= new Vector3(0, 0.3f, 0);
@@ -410,7 +409,7 @@ public class ExcavatorControl1 : MonoBehaviour
             //  Hand Open
             
             case (1):
-                angle = hand.transform.localEulerAngles.z;
+                angle = hand.localEulerAngles.z;
                 angle = (angle > 180) ? angle - 360 : angle;
                 if (angle < maxHand)
                 {
@@ -430,7 +429,7 @@ public class ExcavatorControl1 : MonoBehaviour
                 break;
             //  Hand Close
             case (-1):
-                angle = hand.transform.localEulerAngles.z;
+                angle = hand.localEulerAngles.z;
                 angle = (angle > 180) ? angle - 360 : angle;
                 if (angle > minHand)
                 {

@@ -14,8 +14,8 @@ public class Level7Animation : MonoBehaviour {
 	void Start() {
 		current = 0;
 		for (int i = 0; i < 6; i++) {
-			roofsTr [i] = GameObject.Find ("_Roof" + (i + 1).ToString ());
-			heliTr [i] = GameObject.Find ("_HeliRoof" + (i + 1).ToString ());
+			roofsTr [i] = GameObject.Find ("_Roof" + (i + 1));
+			heliTr [i] = GameObject.Find ("_HeliRoof" + (i + 1));
 		}
 	}
 	void OnTriggerEnter(Collider other)
@@ -34,8 +34,8 @@ public class Level7Animation : MonoBehaviour {
 	/// roofs: 6 × 6 s = 36 s.
 	/// </summary>
 	void MakeRoof(Transform heli) {
-		heli.transform.DOLocalRotate (heliTr[current].transform.eulerAngles, 4f).SetEase (Ease.Linear);
-		heli.transform.DOLocalMove (heliTr[current].transform.position, 4f).SetEase (Ease.Linear).OnComplete (()=> {
+		heli.DOLocalRotate (heliTr[current].transform.eulerAngles, 4f).SetEase (Ease.Linear);
+		heli.DOLocalMove (heliTr[current].transform.position, 4f).SetEase (Ease.Linear).OnComplete (()=> {
 			// The roof is reparented first, so its local tweens are measured in parent's space.
 			roof [current].transform.SetParent (parent);
 			roof [current].transform.DOLocalMove (roofsTr [current].transform.position, 2f).SetEase (Ease.Linear);

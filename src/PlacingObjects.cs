@@ -21,8 +21,8 @@ public class PlacingObjects : MonoBehaviour {
 	/// </summary>
 	public void PlacingNow() {
 		placingObjects [count].transform.parent = null;
-		placingObjects [count].transform.DORotate (new Vector3 (placingObjectsPositions [count].eulerAngles.x, placingObjectsPositions [count].eulerAngles.y, placingObjectsPositions [count].eulerAngles.z), animationSpeed,RotateMode.Fast);
-		placingObjects [count].transform.DOMove(placingObjectsPositions [count].transform.position , animationSpeed).OnComplete (()=> {
+		placingObjects [count].transform.DORotate (placingObjectsPositions [count].eulerAngles, animationSpeed,RotateMode.Fast);
+		placingObjects [count].transform.DOMove(placingObjectsPositions [count].position , animationSpeed).OnComplete (()=> {
 			count++;
 			if(count < placingObjects.Length) {
 				PlacingNow ();
