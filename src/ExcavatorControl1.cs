@@ -117,7 +117,7 @@ public class ExcavatorControl1 : MonoBehaviour
                 }
                 else if (Preferences.Instance.Level == 15)
                 {
-                    SwitchToWterTank();
+                    SwitchToWaterTank();
                 }
                 else if (Preferences.Instance.Level == 17)
                 {
@@ -145,7 +145,7 @@ public class ExcavatorControl1 : MonoBehaviour
         yield return new WaitForSeconds(2f);
         FillingFiller();
     }
-    void SwitchToWterTank()
+    void SwitchToWaterTank()
     {
         waterTank.SetActive(true);
         extraExcvators.SetActive(false);
@@ -276,7 +276,7 @@ public class ExcavatorControl1 : MonoBehaviour
                         {
                             // After 2 s the particles stop, picked clears and attempt becomes 1,
                             // so the second dump uses the second set of heights.
-                            StartCoroutine(StropDroping());
+                            StartCoroutine(StopDropping());
                             check = false;
                             ProgressBar();
                         }
@@ -332,7 +332,7 @@ public class ExcavatorControl1 : MonoBehaviour
         mixturFillingParticles.SetActive(false);
         FindObjectOfType<GameManager>().LevelComplete();
     }
-    IEnumerator StropDroping()
+    IEnumerator StopDropping()
     {
         yield return new WaitForSeconds(2f);
         sandParticles.SetActive(false);

@@ -27,11 +27,11 @@ public class HeliParkingIsland : MonoBehaviour {
 		}
 	}
 
-	void LandAuto(Transform heliTr , Transform heli) {
-		heli.DOMove (heliTr.position, 15f).SetEase (Ease.Linear);
+	void LandAuto(Transform landingPlace , Transform heli) {
+		heli.DOMove (landingPlace.position, 15f).SetEase (Ease.Linear);
 		// MissionDone is called again after the 15 s glide, so each landing reports two mission
 		// steps.
-		heli.DORotate (heliTr.eulerAngles, 15f).SetEase (Ease.Linear).OnComplete (() =>{
+		heli.DORotate (landingPlace.eulerAngles, 15f).SetEase (Ease.Linear).OnComplete (() =>{
 			MissionAI.instance.MissionDone ();
 			heli.tag = "vehicleBody";
 			HelicopterController.landingAuto = false;
